@@ -56,7 +56,7 @@ public class Level
         gun.bulletPrefab = Make("Bullet", new Vector3(), null, "Bullet");
         gun.bulletPrefab.AddComponent<Rigidbody>();
         gun.bulletPrefab.SetActive(false);
-        gun.shootingRate = 0.1f;
+        gun.shootingRate = 0.125f;
         gun.ammoInMagazine = gun.magazineSize;
         gun.totalAmmoCount = 10;
         gun.BulletSpeed = 40;
