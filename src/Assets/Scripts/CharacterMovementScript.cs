@@ -93,6 +93,7 @@ public class CharacterMovementScript : MonoBehaviour
         Crouch();
         Crawl();
         StartCoroutine(Climb());
+        Cover();
         Gravity();
         Grounded();
         Animate();
