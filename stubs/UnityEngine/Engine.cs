@@ -28,13 +28,13 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.frameCount++;
             Input.NextFrame();
-            List<MonoBehaviour> behaviours = GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> behaviours = GameObject.ActiveComponents().OfType<MonoBehaviour>().ToList();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => b.enabled && !b.started))
             {
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (Rigidbody body in GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Rigidbody>())
+            foreach (Rigidbody body in GameObject.ActiveComponents().OfType<Rigidbody>())
             {
                 body.transform.position += body.velocity * deltaTime;
             }

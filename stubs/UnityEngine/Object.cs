@@ -43,6 +43,9 @@ namespace UnityEngine
             all.Add(this);
         }
 
+        // The components of every active object, in the order the objects were made.
+        internal static IEnumerable<Component> ActiveComponents() => all.Where(o => o.activeInHierarchy).SelectMany(o => o.components);
+
         internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => activeSelf = value;

@@ -71,7 +71,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        internal static IEnumerable<Collider> Colliders() => GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>();
+        internal static IEnumerable<Collider> Colliders() => GameObject.ActiveComponents().OfType<Collider>();
 
         // How far two boxes overlap along each axis; they overlap when all three are positive.
         internal static Vector3 Overlap(Bounds a, Bounds b) => new Vector3(
