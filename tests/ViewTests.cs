@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -27,13 +28,13 @@ public class ViewTests
     }
 
     [Fact]
-    public void FieldOfViewLeavesOutCoversFirstMetAndListsCoversBehindSomethingElse()
+    public void FieldOfViewListsCoversInSightAndLeavesOutCoversBehindSomethingElse()
     {
         GameObject behindCrate = new GameObject("CoverBehindCrate") { tag = "Cover" };
         behindCrate.transform.position = new Vector3(-10, 0.6f, 8);
         behindCrate.AddComponent<BoxCollider>();
         level.Run("30");
-        Assert.Equal(new[] { behindCrate }, level.fieldOfView.availableCovers);
+        Assert.Equal(new[] { "CoverWall" }, level.fieldOfView.availableCovers.Select(cover => cover.name));
     }
 
     [Fact]

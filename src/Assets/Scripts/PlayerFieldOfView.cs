@@ -43,13 +43,13 @@ public class PlayerFieldOfView : MonoBehaviour
                 continue; // Skip to the next iteration if the cover object is null
             }
             Ray ray = new Ray(transform.position, cover.transform.position - transform.position);
-            if (Physics.Raycast(ray, out RaycastHit hit, Mathf.Infinity) && hit.transform.CompareTag("Cover"))
+            if (Physics.Raycast(ray, out RaycastHit hit, Mathf.Infinity) && hit.transform == cover.transform)
             {
-                availableCovers.Remove(cover);
+                availableCovers.Add(cover);
             }
             else
             {
-                availableCovers.Add(cover);
+                availableCovers.Remove(cover);
             }
         }
     }
