@@ -73,12 +73,12 @@ public class playerCamera : MonoBehaviour
 
         if (isUsingController)
         {
-            if (Mathf.Round((Input.GetAxisRaw("AimController"))) < -0.9f)
+            if (Mathf.Round(Input.GetAxisRaw("AimController")) < -0.9f)
             {
                 isAiming = true;
             }
 
-            if (Mathf.Round((Input.GetAxisRaw("AimController"))) == 0)
+            if (Mathf.Round(Input.GetAxisRaw("AimController")) == 0)
             {
                 isAiming = false;
             }
